@@ -12,7 +12,6 @@ namespace Varwin.Types.VarwinAudio_5224d1b14af24efa86f01b8fcc1065c3
             Run(Console.In, Console.Out);
         }
 
-        // The host's part: a server, one client, a fixed step a command.
         public static void Run(TextReader input, TextWriter output)
         {
             var network = Create();

@@ -22,8 +22,8 @@ namespace Varwin.Types.VarwinAudio_5224d1b14af24efa86f01b8fcc1065c3
         {
             _targetBehaviour = GetComponent<VarwinAudio>();
 
-            // The server seeds the variables from its local audio, and clients only listen for
-            // later changes.
+            // The server seeds the variables from its local audio, and clients take them and
+            // listen for later changes.
             if (IsServer)
             {
                 SetLoopedOption.Value = _targetBehaviour.SetLoopedOption;
@@ -32,6 +32,9 @@ namespace Varwin.Types.VarwinAudio_5224d1b14af24efa86f01b8fcc1065c3
             }
             else
             {
+                _targetBehaviour.SetLoopedOption = SetLoopedOption.Value;
+                _targetBehaviour.Volume = Volume.Value;
+                _targetBehaviour.Speed = Speed.Value;
                 SetLoopedOption.OnValueChanged += OnSetLoopedOptionChanged;
                 Volume.OnValueChanged += OnVolumeChanged; 
                 Speed.OnValueChanged += OnSpeedChanged;
